@@ -1,0 +1,10 @@
+namespace GoogleMobileAds.Api
+{
+	/// <summary>
+	/// CustomTemplate is the only type and also the default zero value.
+	/// </summary>
+	public enum NativeAdType
+	{
+		CustomTemplate = 0
+	}
+}
