@@ -158,6 +158,7 @@ public class FireMode : MonoBehaviour
             {
                 lightBtn.image.sprite = lightSprite[b ? 1 : 0];
                 if(lightPartObj)lightPartObj.SetActive(b);
+                game.flash.flashToggle(b);   //фонарик телефона - вслед за фонариком оружия
             })
             .AddTo(this);
         

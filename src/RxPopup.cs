@@ -31,4 +31,12 @@ public class RxPopup : MonoBehaviour
     {
         base.gameObject.SetActive(false);
     }
+
+    /// <summary>
+    /// Shows the rewarded video and passes its result into getResult.
+    /// </summary>
+    public void OnYesButton()
+    {
+        Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = result => getResult.OnNext(result) });
+    }
 }
