@@ -147,8 +147,8 @@ namespace UnityEngine
 
         public void Stop()
         {
+            if (isPlaying) Host.Print("camera off: " + deviceName);
             isPlaying = false;
-            Host.Print("camera off: " + deviceName);
         }
 
         public Color[] GetPixels() => Enumerable.Repeat(Color.black, width * height).ToArray();
