@@ -17,11 +17,6 @@ namespace UniRx
     public struct Unit
     {
         public static readonly Unit Default = new Unit();
-
-        public override string ToString()
-        {
-            return "()";
-        }
     }
 
     // The value lives in a plain field (so the type stays serializable); the BehaviorSubject is made on

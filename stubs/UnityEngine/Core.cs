@@ -19,7 +19,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => Alive(o);
         public static bool operator ==(Object a, Object b) => Alive(a) ? ReferenceEquals(a, b) : !Alive(b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public override string ToString() => name;
 
         public static void Destroy(Object obj, float t = 0f) => Host.destroyQueue.Add((obj, Time.time + t));
 

@@ -33,7 +33,8 @@ namespace UnityEngine
         /// <summary>An empty world at time 0, with PlayerPrefs kept under dataPath.</summary>
         public static void Reset(string dataPath)
         {
-            foreach (var g in objects.Where(g => g.transform.parent is null).ToArray()) DestroyNow(g);
+            // Teardown may make new objects (a script's OnDisable): destroy until none is left.
+            while (objects.FirstOrDefault(g => g.transform.parent is null) is GameObject g) DestroyNow(g);
             objects.Clear();
             invokes.Clear();
             routines.Clear();
