@@ -88,6 +88,7 @@ public class BuildMode : MonoBehaviour
 	void OnDisable()
 	{
 		SaveProgress(dataSave);
+		adsDisposible.Clear();
 	}
 
 	void StartSet()
@@ -196,7 +197,7 @@ public class BuildMode : MonoBehaviour
 					partPadTrans.gameObject.SetActive(false);
 					game.ui.clickBackSnd.Play();
 				})
-				.AddTo(this);
+				.AddTo(item);
 
 				item.name = "mod_back";
 			}
@@ -214,7 +215,7 @@ public class BuildMode : MonoBehaviour
 					if (chooseCategory == 3) dataSave.weaponDataList[weaponNum].barrel = "mod_stock";
 					game.ui.clickPartSnd.Play();
 				})
-				.AddTo(this);
+				.AddTo(item);
 
 				item.name = "mod_stock";
 			}
@@ -274,7 +275,7 @@ public class BuildMode : MonoBehaviour
 				game.rxPopup.gameObject.SetActive(true);
 				}
 			})
-			.AddTo(this);
+			.AddTo(item);
 
 			item.dopImage.enabled = false;
 

@@ -189,7 +189,7 @@ public class FireMode : MonoBehaviour
                 Shot();
             }
         }
-        else      //для снайперок
+        else if (isCanShot)      //для снайперок
         {
             disposable2.Clear();
             isPressedScreenBtn = true;

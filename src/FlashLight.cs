@@ -3,8 +3,8 @@ using UnityEngine;
 public class FlashLight : MonoBehaviour
 {
     /// <summary>
-    /// Handle to android.hardware.Camera. It is opened once on camera id 0 and kept until
-    /// flashDestroy.
+    /// Handle to android.hardware.Camera. It is opened on camera id 0 when first needed and kept
+    /// until flashDestroy.
     /// </summary>
     AndroidJavaObject camera1;
     
@@ -47,6 +47,7 @@ public class FlashLight : MonoBehaviour
         {
             camera1.Call("stopPreview");
             camera1.Call("release");
+            camera1 = null;
         }
     }
 }

@@ -69,13 +69,13 @@ public class GrenadeMode : MonoBehaviour
                 var duration = 1f;
                 bombList[num].launchSnd.Play();
                 // SetRelative moves the pin by (-20, 10) from where it is now, over one second.
-                bombList[num].chekaTrans.DOLocalMove(new Vector3(-20, 10), duration).SetRelative();
+                bombList[num].chekaTrans.DOLocalMove(new Vector3(-20, 10), duration).SetRelative().SetId(this);
                 // The empty update makes this tween a plain timer of timeExplosion seconds that
                 // ends in the explosion.
                 DOVirtual.Float(0, 1, bombList[num].timeExplosion, x =>
                 {
                     
-                }).OnComplete(() =>
+                }).SetId(this).OnComplete(() =>
                 {
                     bombList[num].Explosion();
                 });
@@ -87,6 +87,7 @@ public class GrenadeMode : MonoBehaviour
         restartBtn.OnClickAsObservable()
             .Subscribe(_ =>
             {
+                DOTween.Kill(this);   //отмена выдергивания чеки и отсчета до взрыва
                 // Turning the bomb object off and on re-runs its Unity disable and enable
                 // callbacks to reset it.
                 bombList[num].gameObject.SetActive(false);
@@ -122,6 +123,7 @@ public class GrenadeMode : MonoBehaviour
         // Disposing the subscriptions stops button handlers while the mode is off. The next enable
         // creates a new set.
         dis.Clear();
+        DOTween.Kill(this);   //отмена отсчета до взрыва
         foreach (var snd in FindObjectsOfType<AudioSource>())
         {
             snd.Stop();
@@ -143,7 +145,7 @@ public class GrenadeMode : MonoBehaviour
         explBtn.gameObject.SetActive(true);
         game.ui.clickBackSnd.Play();
         game.ui.changeScreen(game.ui.menuCanvasGroup, game.ui.gameCanvasGroup);
-        game.buildMode.gameObject.SetActive(false);
+        game.grenadeMode.gameObject.SetActive(false);
         game.bgImage.sprite = game.bgSpriteList[0];
     }
 }

@@ -15,7 +15,7 @@ public class Share : MonoBehaviour
         
         AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
         intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
-        intentObject.Call<AndroidJavaObject>("setType", "image/*");
+        intentObject.Call<AndroidJavaObject>("setType", "text/plain");
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), text);
         AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
@@ -27,6 +27,7 @@ public class Share : MonoBehaviour
         yield return new WaitForEndOfFrame();
         
         byte[] bytes = texture.EncodeToPNG();
+        Destroy(texture);
         // The same filename overwrites the previous file, e.g. "shot" is saved as
         // persistentDataPath/shot.png.
         string path = Application.persistentDataPath + "/" + filename + ".png";

@@ -134,10 +134,11 @@ public class WebCamera : MonoBehaviour
     }
 
     CompositeDisposable disCam;
+    Coroutine wt;
     void OnEnable()
     {
         disCam = new CompositeDisposable();
-        StartCoroutine(Wt());
+        wt = StartCoroutine(Wt());
     }
 
     IEnumerator Wt()
@@ -158,7 +159,7 @@ public class WebCamera : MonoBehaviour
     void OnDisable()
     {
         disCam.Clear();
-        StopCoroutine(Wt());
+        StopCoroutine(wt);
         try
         {
             if (cameraTexture != null)

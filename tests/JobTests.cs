@@ -265,10 +265,18 @@ public class JobTests : GameTest
         Assert.True(frag.gameObject.activeSelf && Shown("Pin"));
         Assert.Equal(new Vector3(20, 40), frag.chekaTrans.localPosition);
         Assert.Null(Find("Explosion(Clone)"));
+        Tap("Pin");
+        Tap("Restart", 3f);
+        Assert.True(frag.gameObject.activeSelf);
+        Assert.Equal(new Vector3(20, 40), frag.chekaTrans.localPosition);
+        Tap("Pin", 0.1f);
         Tap("GrenadeBack");
         Assert.True(Shown("MenuScreen"));
-        Assert.False(Shown("GameScreen"));
+        Assert.False(Shown("GameScreen") || game.grenadeMode.gameObject.activeSelf);
         Assert.Equal("bg_menu", game.bgImage.sprite.name);
+        Tap("Play");
+        Tap("Frag", 3f);
+        Assert.True(frag.gameObject.activeSelf);
     }
 
     [Fact]

@@ -127,6 +127,9 @@ public class RuleTests : GameTest
         Assert.Equal(2, Ammo);
         Host.Run(0.5f);
         Assert.Equal(2, Ammo);
+        Shoot();
+        Shoot();
+        Assert.Equal(1, Ammo);
         Assert.All(UnityEngine.Object.FindObjectsOfType<Rigidbody>(), r => Assert.True(r.transform.Find("r").gameObject.activeSelf));
     }
 

@@ -16,6 +16,7 @@ namespace DG.Tweening
     {
         private readonly UnityEngine.Object target;
         private readonly bool hasTarget;
+        internal object id;
 
         protected Tween(UnityEngine.Object target)
         {
@@ -72,6 +73,15 @@ namespace DG.Tweening
         }
     }
 
+    public static class DOTween
+    {
+        // Stops, without completing them, the tweens given this id by SetId.
+        public static void Kill(object id)
+        {
+            TweenRunner.Kill(id);
+        }
+    }
+
     public static class DOVirtual
     {
         public static TweenerCore<float> Float(float from, float to, float duration, Action<float> onVirtualUpdate)
@@ -95,6 +105,14 @@ namespace DG.Tweening
                 instance = new GameObject("DOTween").AddComponent<TweenRunner>();
             }
             instance.tweens.Add(tween);
+        }
+
+        public static void Kill(object id)
+        {
+            if (instance != null)
+            {
+                instance.tweens.RemoveAll(t => Equals(t.id, id));
+            }
         }
 
         private void Update()
@@ -160,6 +178,12 @@ namespace DG.Tweening.Core
         public TweenerCore<T> SetEase(Ease ease)
         {
             this.ease = ease;
+            return this;
+        }
+
+        public TweenerCore<T> SetId(object id)
+        {
+            this.id = id;
             return this;
         }
 

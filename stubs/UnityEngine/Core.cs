@@ -174,7 +174,7 @@ namespace UnityEngine
             return r;
         }
 
-        public void StopCoroutine(IEnumerator routine) => Host.routines.RemoveAll(r => r.routine == routine);
+        public void StopCoroutine(Coroutine routine) => Host.routines.Remove(routine);
     }
 
     public class Coroutine
