@@ -56,7 +56,7 @@ namespace UniRx.Triggers
             {
                 return RxObservable.Empty<Unit>();
             }
-            return GetOrAddEnableTrigger(component).OnEnableAsObservable();
+            return GetOrAddTrigger<ObservableEnableTrigger>(component).OnEnableAsObservable();
         }
 
         public static IObservable<Unit> OnDisableAsObservable(this Component component)
@@ -65,16 +65,16 @@ namespace UniRx.Triggers
             {
                 return RxObservable.Empty<Unit>();
             }
-            return GetOrAddEnableTrigger(component).OnDisableAsObservable();
+            return GetOrAddTrigger<ObservableEnableTrigger>(component).OnDisableAsObservable();
         }
 
-        private static ObservableEnableTrigger GetOrAddEnableTrigger(Component component)
+        internal static T GetOrAddTrigger<T>(Component component) where T : MonoBehaviour
         {
             var go = component.gameObject;
-            var trigger = go.GetComponent<ObservableEnableTrigger>();
+            var trigger = go.GetComponent<T>();
             if (trigger == null)
             {
-                trigger = go.AddComponent<ObservableEnableTrigger>();
+                trigger = go.AddComponent<T>();
             }
             return trigger;
         }

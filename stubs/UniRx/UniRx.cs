@@ -346,13 +346,7 @@ namespace UniRx
                 disposable.Dispose();
                 return disposable;
             }
-            var go = component.gameObject;
-            var trigger = go.GetComponent<ObservableDestroyTrigger>();
-            if (trigger == null)
-            {
-                trigger = go.AddComponent<ObservableDestroyTrigger>();
-            }
-            trigger.Add(disposable);
+            ObservableTriggerExtensions.GetOrAddTrigger<ObservableDestroyTrigger>(component).Add(disposable);
             return disposable;
         }
     }

@@ -129,14 +129,15 @@ namespace UnityEngine
         /// <summary>Brings every script under the object up to date with its state in the hierarchy.</summary>
         internal static void Refresh(GameObject root)
         {
-            var found = new List<MonoBehaviour>();
-            void Collect(Transform t)
-            {
-                found.AddRange(t.gameObject.components.OfType<MonoBehaviour>());
-                foreach (var child in t.children.ToArray()) Collect(child);
-            }
-            Collect(root.transform);
-            foreach (var m in found) m.Sync();
+            foreach (var m in Tree(root).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray()) m.Sync();
+        }
+
+        /// <summary>The object and every object under it, parents first.</summary>
+        static List<GameObject> Tree(GameObject root)
+        {
+            var all = new List<GameObject> { root };
+            foreach (var child in root.transform.children) all.AddRange(Tree(child.gameObject));
+            return all;
         }
 
         static void DestroyNow(Object target)
@@ -144,13 +145,7 @@ namespace UnityEngine
             if (!target) return;
             if (target is GameObject g)
             {
-                var all = new List<GameObject>();
-                void Collect(Transform t)
-                {
-                    all.Add(t.gameObject);
-                    foreach (var child in t.children) Collect(child);
-                }
-                Collect(g.transform);
+                var all = Tree(g);
                 foreach (var o in all) o.destroyed = true;
                 foreach (var c in all.SelectMany(o => o.components).ToArray()) Finish(c);
                 g.transform.parent?.children.Remove(g.transform);
