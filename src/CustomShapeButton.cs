@@ -26,7 +26,7 @@ public class CustomShapeButton : MonoBehaviour, ICanvasRaycastFilter
         var hitbox = (RectTransform)transform;
 
         Vector2 localRectPosition;
-        RectTransformUtility.ScreenPointToLocalPointInRectangle((RectTransform) transform, sp, eventCamera,
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(hitbox, sp, eventCamera,
             out localRectPosition);
 
         // Moves the origin to the rect's bottom-left corner. For example, with pivot 0.5 and width
