@@ -15,7 +15,7 @@ public class WebCamera : MonoBehaviour
     [HideInInspector]
     public bool isOneCam = true;
     private bool isCamOn;
-    private bool ifFrontCam = false;
+    private bool isFrontCam = false;
 
 
     void Awake()
@@ -52,7 +52,7 @@ public class WebCamera : MonoBehaviour
                     {
                         cameraTexture.Stop();
                         cameraTexture.deviceName = device.name;
-                        ifFrontCam = isFront;
+                        isFrontCam = isFront;
                         cameraTexture.Play();
                         rawImage.texture = cameraTexture;
                     }
@@ -95,7 +95,7 @@ public class WebCamera : MonoBehaviour
                     // facing is kept.
                     if (!isOneCam)
                     {
-                        SwitchCamera(ifFrontCam);
+                        SwitchCamera(isFrontCam);
                     }
                     else
                     {
@@ -191,10 +191,10 @@ public class WebCamera : MonoBehaviour
         // front camera is also turned 180° around Y to mirror it.
         int counterRotAngle = -videoRotAngle;
 
-        rectTransform.localEulerAngles = new Vector3(0, ifFrontCam ? 180f : 0, counterRotAngle);
+        rectTransform.localEulerAngles = new Vector3(0, isFrontCam ? 180f : 0, counterRotAngle);
 
         // For example, 1280 × 720 gives 1.78, which the AspectRatioFitter uses to size the image.
-        float videoRatio = (float)cameraTexture.width / (float)cameraTexture.height;
+        float videoRatio = (float)cameraTexture.width / cameraTexture.height;
         aspectRatioFitter.aspectRatio = videoRatio;
     }
 
