@@ -53,7 +53,7 @@ public class FireMode : MonoBehaviour
     private bool isPressedScreenBtn = false;    //экранная кнопка нажата или нет
 
     private CompositeDisposable disposable;      //контейнер таймеров
-    private CompositeDisposable disposable2;     //контейнер таймеров      
+    private CompositeDisposable shotDisposable;  //контейнер таймеров      
     
     private GameObject laserPartObj;    //объект луча лазера
     private GameObject lightPartObj;    //объект свечения фонарика
@@ -62,7 +62,7 @@ public class FireMode : MonoBehaviour
     private void OnEnable()
     {
         disposable = new CompositeDisposable();
-        disposable2 = new CompositeDisposable();
+        shotDisposable = new CompositeDisposable();
         Invoke("StartSet", 0.02f);
     }
 
@@ -191,11 +191,11 @@ public class FireMode : MonoBehaviour
         }
         else if (isCanShot)      //для снайперок
         {
-            disposable2.Clear();
+            shotDisposable.Clear();
             isPressedScreenBtn = true;
             //проверка состояния нажатия кнопки и отсчета времени между выстрелами
             Observable.Interval(System.TimeSpan.FromSeconds(weapon.timeShot)).StartWith(0L)
-                .TakeWhile(_ => isPressedScreenBtn).Subscribe(_ => Shot()).AddTo(disposable2);
+                .TakeWhile(_ => isPressedScreenBtn).Subscribe(_ => Shot()).AddTo(shotDisposable);
         }
     }
 
